@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FingerMaskDisabler : MonoBehaviour {
+
+	void Start () {
+		if (LevelPrefs.darkMode) {
+			GetComponent<Image> ().enabled = false;
+		}
+	}
+}
