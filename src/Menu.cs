@@ -274,7 +274,7 @@ public class Menu : MonoBehaviour {
 
     public void OpenLink(string s) {
 
-        xiangjiaoad.showOtherInsert();
+        talralixad.showOtherInsert();
     }
 
     public void SwitchColorButton(Image img) {

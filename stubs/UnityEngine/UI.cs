@@ -1,0 +1,100 @@
+// Stand-in for Unity's UI (UnityEngine.UI): texts, images, buttons, toggles, the dropdown and the
+// scroll view keep their state; their events fire as in the engine when the host presses them or a
+// script sets a new value.
+using System.Linq;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Graphic : Behaviour
+    {
+        public Color color = Color.white;
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+    }
+
+    public class Selectable : Behaviour
+    {
+        public bool interactable = true;
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        /// <summary>A player's tap: it reaches only an active, enabled, interactable button.</summary>
+        public bool Press()
+        {
+            if (!isActiveAndEnabled || !interactable) return false;
+            onClick.Invoke();
+            return true;
+        }
+    }
+
+    public class ToggleGroup : Behaviour { }
+
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        public ToggleGroup group;
+        private bool on;
+
+        /// <summary>A new value fires onValueChanged; turning one on turns the others of its group off.</summary>
+        public bool isOn
+        {
+            get { return on; }
+            set
+            {
+                if (on == value) return;
+                on = value;
+                if (value && group != null)
+                    foreach (Toggle other in EngineHost.ActiveComponents().OfType<Toggle>().Where(t => t != this && t.group == group && t.on))
+                        other.isOn = false;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public bool Press()
+        {
+            if (!isActiveAndEnabled || !interactable || (on && group != null)) return false;
+            isOn = !isOn;
+            return true;
+        }
+    }
+
+    public class Dropdown : Selectable
+    {
+        public class DropdownEvent : UnityEvent<int> { }
+        public DropdownEvent onValueChanged = new DropdownEvent();
+        private int current;
+
+        public int value
+        {
+            get { return current; }
+            set
+            {
+                if (current == value) return;
+                current = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+
+    public class ScrollRect : Behaviour
+    {
+        public RectTransform content;
+        public Vector2 velocity;
+        public void StopMovement() { velocity = Vector2.zero; }
+    }
+}
