@@ -71,6 +71,7 @@ public static class Scenes
 
         GameObject info = UI("Info", canvas);
         Animation infoAnim = Anim(info, "InfoClose", "InfoOpen");
+        Localized(Label("InfoText", info.transform, "Bilgi"), "About", "Acerca de");
         Button("InfoButton", canvas, () => menu.Info(infoAnim));
         GameObject gameCenter = GameCenter(canvas, fade.ExpandGameCenter, fade.ShowLeaderboard, fade.ShowAchiecements);
         gameCenter.AddComponent<PlayGamesSelector>().Set("gameCenterIcon", UI("GameCenterIcon", gameCenter.transform));

@@ -13,17 +13,21 @@ using Xunit;
 static class Play
 {
     /// <summary>
-    /// A fresh start of the app: the game's statics as at launch (the level code table, built once, stays),
+    /// A fresh start of the app: the game's statics as at launch,
     /// the prefs that <paramref name="saved"/> writes, the main menu, and then, half a second later, the scene asked for.
     /// </summary>
     public static void Start(int scene, Action saved = null)
     {
         Scenes.Register();
-        launch ??= Statics().ToDictionary(f => f, f => f.GetValue(null));
-        if (LevelPrefs.LevelCodes.Count == 0) EngineHost.Load(0);
+        if (launch == null)
+        {
+            launch = Statics().ToDictionary(f => f, f => f.GetValue(null));
+            EngineHost.Load(0);
+            codes = new System.Collections.Generic.Dictionary<int, int>(LevelPrefs.LevelCodes);
+        }
         EngineHost.Reset();
         foreach (var (field, value) in launch)
-            if (field.Name != "LevelCodes" && field.Name != "initialized") field.SetValue(null, value is Array a ? a.Clone() : value);
+            field.SetValue(null, value is Array a ? a.Clone() : value is System.Collections.IDictionary d ? Activator.CreateInstance(d.GetType()) : value);
         saved?.Invoke();
         EngineHost.Load(0);
         EngineHost.Frame();
@@ -33,6 +37,8 @@ static class Play
     }
 
     private static System.Collections.Generic.Dictionary<FieldInfo, object> launch;
+    /// <summary>LevelPrefs' table of level codes, as the game builds it.</summary>
+    public static System.Collections.Generic.Dictionary<int, int> codes;
 
     private static System.Collections.Generic.IEnumerable<FieldInfo> Statics()
     {
@@ -108,8 +114,8 @@ static class Play
         float[] allTimes = Enumerable.Repeat(1000000f, 500).ToArray();
         for (int i = 0; i < statuses.Length; i++)
         {
-            all[LevelPrefs.LevelCodes[i]] = statuses[i];
-            allTimes[LevelPrefs.LevelCodes[i]] = times[i];
+            all[codes[i]] = statuses[i];
+            allTimes[codes[i]] = times[i];
         }
         PlayerPrefs.SetString("LevelStatus", Convert.ToBase64String(all));
         PlayerPrefs.SetString("LevelElapsedTime", string.Join(",", allTimes));
