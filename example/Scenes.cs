@@ -206,7 +206,7 @@ public static class Scenes
         {
             GameObject[] steps = new GameObject[4];
             for (int i = 0; i < steps.Length; i++) steps[i] = UI("Step" + i, twoFingerSteps.transform);
-            canvasObject.AddComponent<TwoFingerTutorial>().Set("tutos", steps).Set("touchObj", control).Set("switchable", level == 1).enabled = false;
+            canvasObject.AddComponent<TwoFingerTutorial>().Set("tutos", steps).Set("touchObj", control).Set("switchable", level == 1).enabled = level == 1;
         }
         if (level == 1)
         {
