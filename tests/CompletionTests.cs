@@ -57,14 +57,39 @@ public class CompletionTests
     }
 
     [Fact]
-    public void ARequiredBlockStillUpWarnsAndBlocksCompletion()
+    public void ARequiredBlockStillUpWarnsBlocksCompletionAndPutsTheFreeBallBack()
     {
-        Play.Start(3);
+        Play.Start(0);
+        EngineHost.Scenes[3] = () =>
+        {
+            Scenes.BuildLevel(3);
+            new GameObject("Free Ball", typeof(Rigidbody2D), typeof(BallCollisionSound));
+            GameObject.Find("Target").GetComponent<TargetScript>().Set("resetBall", true);
+        };
+        Play.Load(3);
+        GameObject free = GameObject.Find("Free Ball");
+        free.transform.position = new Vector3(1f, 1f);
+        free.GetComponent<Rigidbody2D>().velocity = Vector2.one;
         Play.Run(0.5f);
-        Play.BallInTarget();
+        Play.BallInTarget(free);
         Play.Run(0.1f);
         Assert.False(Finished());
         Assert.All(GameObject.Find("Required").transform.Cast<Transform>(), b => Assert.Equal("BoxLeft", b.GetComponent<Animation>().playing));
+        Assert.Equal(Vector3.zero, free.transform.position);
+        Assert.Equal(Vector2.zero, free.GetComponent<Rigidbody2D>().velocity);
+    }
+
+    [Fact]
+    public void BallsCountTheirHitsSilentlyWhenSoundIsOffUntilTheNextGrab()
+    {
+        Play.Start(2, () => PlayerPrefs.SetInt("Sound", -1));
+        BallCollisionSound ball = Play.Ball.GetComponent<BallCollisionSound>();
+        ball.SendMessage("OnCollisionEnter2D", new Collision2D(new GameObject("Wall"), Vector2.up));
+        Assert.Equal(1, ball.hitCount);
+        Assert.Single(ball.GetComponent<AudioSource>().played);
+        Assert.Equal(0f, ball.GetComponent<AudioSource>().volume);
+        Play.Pull(Vector2.down, lift: false);
+        Assert.Equal(0, ball.hitCount);
     }
 
     [Fact]
@@ -88,6 +113,11 @@ public class CompletionTests
         TargetScript target = GameObject.Find("Target").GetComponent<TargetScript>();
         target.RegisterTarget();
         target.RegisterTarget();
+        GameObject other = new GameObject("Other", typeof(Rigidbody2D), typeof(BallCollisionSound));
+        other.tag = "OtherBall";
+        other.transform.position = new Vector3(1f, 1f);
+        Play.Pull(Vector2.down);
+        Assert.Equal(Vector3.zero, other.transform.position);
         target.SetInput();
         Play.BallInTarget();
         Play.Run(0.1f);
