@@ -32,7 +32,6 @@ public static class Scenes
         gameSound.AddComponent<AudioSource>().clip = new AudioClip();
         AudioSource music = gameSound.AddComponent<AudioSource>();
         music.clip = new AudioClip();
-        music.loop = true;
         music.playOnAwake = true;
         gameSound.AddComponent<Sound>();
         GameObject manager = new GameObject("GameManager");

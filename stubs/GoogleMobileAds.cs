@@ -48,21 +48,28 @@ namespace GoogleMobileAds.Api
         public void Destroy() { destroyed = true; shown = false; }
     }
 
-    public class InterstitialAd
+    /// <summary>What the interstitial and the rewarded video share: a load fills unless noFill is set.</summary>
+    public abstract class FullScreenAd
     {
-        public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public static int shownCount;
-        private bool loaded;
-        public bool destroyed;
+        protected bool loaded;
 
-        public InterstitialAd(string adUnitId) { }
-        public void LoadAd(AdRequest request)
+        public bool IsLoaded() { return loaded; }
+        protected void Load()
         {
             loaded = !AdRequest.noFill;
             if (!loaded) EngineHost.Later(() => { if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" }); });
         }
-        public bool IsLoaded() { return loaded; }
+    }
+
+    public class InterstitialAd : FullScreenAd
+    {
+        public event EventHandler<EventArgs> OnAdClosed;
+        public static int shownCount;
+        public bool destroyed;
+
+        public InterstitialAd(string adUnitId) { }
+        public void LoadAd(AdRequest request) { Load(); }
         public void Show()
         {
             if (!loaded) return;
@@ -73,21 +80,13 @@ namespace GoogleMobileAds.Api
         public void Destroy() { destroyed = true; loaded = false; }
     }
 
-    public class RewardBasedVideoAd
+    public class RewardBasedVideoAd : FullScreenAd
     {
         public static RewardBasedVideoAd Instance { get; internal set; } = new RewardBasedVideoAd();
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<Reward> OnAdRewarded;
-        public int requests, shownCount;
-        public bool loaded;
+        public int shownCount;
 
-        public void LoadAd(AdRequest request, string adUnitId)
-        {
-            requests++;
-            loaded = !AdRequest.noFill;
-            if (!loaded) EngineHost.Later(() => { if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" }); });
-        }
-        public bool IsLoaded() { return loaded; }
+        public void LoadAd(AdRequest request, string adUnitId) { Load(); }
         /// <summary>Nobody skips here: the video plays to its end and rewards.</summary>
         public void Show()
         {

@@ -34,7 +34,6 @@ namespace UnityEngine
 
     public class Texture : Object { }
     public class Texture2D : Texture { }
-    public class Sprite : Object { }
 
     public class Material : Object
     {
@@ -52,7 +51,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Color color = Color.white;
-        public Sprite sprite;
     }
     public class LineRenderer : Renderer
     {
@@ -69,7 +67,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
         internal virtual bool Holds(Vector2 p) { return false; }
     }
     public class CircleCollider2D : Collider2D
@@ -77,7 +74,7 @@ namespace UnityEngine
         public float radius = 0.5f;
         internal override bool Holds(Vector2 p)
         {
-            return Vector2.Distance(p, transform.TransformPoint(offset)) <= radius * Math.Abs(transform.lossyScale.x);
+            return Vector2.Distance(p, transform.position) <= radius * Math.Abs(transform.lossyScale.x);
         }
     }
     public class BoxCollider2D : Collider2D
@@ -86,7 +83,7 @@ namespace UnityEngine
         internal override bool Holds(Vector2 p)
         {
             Vector3 local = transform.InverseTransformPoint(p);
-            return Math.Abs(local.x - offset.x) <= size.x / 2f && Math.Abs(local.y - offset.y) <= size.y / 2f;
+            return Math.Abs(local.x) <= size.x / 2f && Math.Abs(local.y) <= size.y / 2f;
         }
     }
 
@@ -152,7 +149,7 @@ namespace UnityEngine
         public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
         public static int NameToLayer(string name)
         {
-            return name == "Default" ? 0 : name == "Ignore Raycast" ? 2 : name == "UI" ? 5 : -1;
+            return name == "Default" ? 0 : name == "Ignore Raycast" ? 2 : -1;
         }
     }
 
@@ -176,7 +173,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool playOnAwake;
-        public bool loop;
         public bool isPlaying { get; private set; }
         /// <summary>Every clip this source was asked to play, one-shots and delayed plays too.</summary>
         public readonly List<AudioClip> played = new List<AudioClip>();
@@ -184,7 +180,6 @@ namespace UnityEngine
         public void Play() { if (enabled) { isPlaying = true; played.Add(clip); } }
         public void PlayDelayed(float delay) { Play(); }
         public void Pause() { isPlaying = false; }
-        public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip oneShot, float volumeScale) { if (enabled) played.Add(oneShot); }
         public static void PlayClipAtPoint(AudioClip oneShot, Vector3 position, float volume) { }
 
@@ -224,8 +219,6 @@ namespace UnityEngine
         }
         public AnimationClip GetClip(string clipName) { return states.TryGetValue(clipName, out AnimationState s) ? s.clip : null; }
         public AnimationState this[string stateName] { get { return states.TryGetValue(stateName, out AnimationState s) ? s : null; } }
-        public bool isPlaying { get { return playing != null; } }
-        public bool IsPlaying(string stateName) { return playing == stateName; }
 
         public bool Play() { return clip != null && Play(clip.name); }
         public bool Play(PlayMode mode) { return Play(); }

@@ -42,8 +42,6 @@ namespace UnityEngine
         {
             return EngineHost.ActiveComponents().Where(type.IsInstanceOfType).Cast<Object>().ToArray();
         }
-        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
-        public override string ToString() { return name; }
     }
 
     public sealed class GameObject : Object
@@ -159,7 +157,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => i.target == this); }
         public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return EngineHost.invokes.Any(i => i.target == this && i.method == methodName); }
 
         public Coroutine StartCoroutine(string methodName)
         {
@@ -180,7 +177,6 @@ namespace UnityEngine
         }
         public void StopCoroutine(string methodName) { foreach (Coroutine c in EngineHost.coroutines.Where(c => c.owner == this && c.name == methodName)) c.done = true; }
         public void StopAllCoroutines() { foreach (Coroutine c in EngineHost.coroutines.Where(c => c.owner == this)) c.done = true; }
-        public static void print(object message) { Console.WriteLine(message); }
     }
 
     public sealed class Coroutine

@@ -73,7 +73,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { values[key] = value; }
         public static void SetString(string key, string value) { values[key] = value; }
         public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
     }
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight }
