@@ -41,6 +41,8 @@ public class MenuTests
         Assert.False(Application.quitRequested);
         Play.Key(KeyCode.Escape);
         Assert.True(Application.quitRequested);
+        Assert.True(LevelPrefs.bannView.destroyed);
+        Assert.False(AdManager.interstitial.IsLoaded());
     }
 
     [Fact]

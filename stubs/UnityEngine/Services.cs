@@ -59,9 +59,13 @@ namespace UnityEngine
     {
         public static int targetFrameRate = -1;
         public static SystemLanguage systemLanguage = SystemLanguage.English;
-        /// <summary>Set once a script asked the app to quit.</summary>
+        /// <summary>Set once a script asked the app to quit; the scripts then get OnApplicationQuit.</summary>
         public static bool quitRequested;
-        public static void Quit() { quitRequested = true; }
+        public static void Quit()
+        {
+            quitRequested = true;
+            EngineHost.Broadcast("OnApplicationQuit");
+        }
     }
 
     public static class PlayerPrefs
