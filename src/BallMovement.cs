@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class BallMovement : MonoBehaviour {
-	public static Vector3 movementDirection; //to calculate the bounce of the object
+	public Vector3 movementDirection; //to calculate the bounce of the object
 
 	private Rigidbody2D rb;	//used to find the 2D physics of the object
 	private Transform tf;

@@ -43,9 +43,9 @@ public class HittingBlock : MonoBehaviour {
 	
 	void Update () {
 		if (revertAngle) {
-			rb.MoveRotation (Mathf.Lerp (tf.eulerAngles.z, defaultAngle, (10f / nextHitTime) * Time.deltaTime));
+			rb.MoveRotation (Mathf.LerpAngle (tf.eulerAngles.z, defaultAngle, (10f / nextHitTime) * Time.deltaTime));
 			
-			if(Mathf.Abs(tf.eulerAngles.z - defaultAngle) < 0.2f ){
+			if(Mathf.Abs(Mathf.DeltaAngle(defaultAngle, tf.eulerAngles.z)) < 0.2f ){
 				rb.MoveRotation (defaultAngle);
 				revertAngle = false;
 			}
@@ -54,7 +54,7 @@ public class HittingBlock : MonoBehaviour {
 			ready = false;
 			
 			rb.AddTorque (hitSpeed, ForceMode2D.Impulse);
-		} else if (((Mathf.Abs (tf.eulerAngles.z - defaultAngle) + 360) % 360) > hitAngle) {
+		} else if (Mathf.Abs (Mathf.DeltaAngle (defaultAngle, tf.eulerAngles.z)) > hitAngle) {
 			
 			rb.angularVelocity = 0;
 			revertAngle = true;

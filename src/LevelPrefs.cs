@@ -125,14 +125,12 @@ public class LevelPrefs : MonoBehaviour {
 		PlayerPrefs.SetInt("OneFingerCount",oneFingerCount+1);
 	}
 	void Start(){
-		// CheckHint runs before Paid is loaded here, so it sees the Paid value from the previous
-		// run, or false on a first run.
-		CheckHint();
 		if(PlayerPrefs.HasKey("Paid")){
 			Paid=(PlayerPrefs.GetInt("Paid")==1)?true:false;
 		}else{
 			Paid=false;
 		}
+		CheckHint();
 		if(Paid){
 			return;
 		}
@@ -197,12 +195,11 @@ public class LevelPrefs : MonoBehaviour {
 		}
 		if(levelPlayed>=rate){
 			ShowAd=true;
-			// The counter is only written to PlayerPrefs on reset. Increments between resets are
-			// not stored here.
 			levelPlayed=0;
-			PlayerPrefs.SetInt("LevelPlayed", levelPlayed);
 
 		}
+		// The counter is written after every pass, so the count toward the next ad lasts across starts.
+		PlayerPrefs.SetInt("LevelPlayed", levelPlayed);
 	}
 	void OnApplicationQuit(){
 		if(bannView!=null){

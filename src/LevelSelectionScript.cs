@@ -137,6 +137,12 @@ public class LevelSelectionScript : MonoBehaviour {
 				levelIconObject.GetComponent<Button> ().interactable = false;
 				break;
 			case 0:
+				// 1000000 marks a level with no recorded time, so it adds neither a time nor points.
+				if (LevelPrefs.LevelElapsedTime [0] != 1000000f) {
+					timeTxt.text = LevelPrefs.LevelElapsedTime [0].ToString ("0.0") + "s";
+					timeTxt.enabled = true;
+					point += basePoint - LevelPrefs.LevelElapsedTime [0];
+				}
 				break;
 			case 1:
 				levelIconObjTrm.GetChild (1).GetChild (1).gameObject.SetActive (true);
@@ -265,7 +271,7 @@ public class LevelSelectionScript : MonoBehaviour {
 			AddLevelButton (l, i+k+j);
 		}
 
-		if (LevelPrefs.LevelStatus [i + k + j - 1] < 4 && lockPoint == 0) {
+		if (LevelPrefs.LevelStatus [LevelPrefs.LevelCodes [i + k + j - 1]] < 4 && lockPoint == 0) {
 			lockPoint = newIconTransform.localPosition.y;
 		}
 

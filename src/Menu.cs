@@ -226,9 +226,7 @@ public class Menu : MonoBehaviour {
         } else {
 
             circleAnimator.SetTrigger("goBig");
-            // Replays the passed animation rather than lastAnimObj, so closing depends on which
-            // button was pressed.
-            anim.Play();
+            lastAnimObj.Play();
             infoOpen = false;
         }
     }

@@ -54,6 +54,7 @@ public class NextLevel : MonoBehaviour {
         defDotColor = dottedLine.color;
 
         TargetScript.isGameFinished = false;
+        gamePaused = false;
 
         currentScene = SceneManager.GetActiveScene().buildIndex;
     }
@@ -318,7 +319,7 @@ public class NextLevel : MonoBehaviour {
 
         if (SocialFeatures.loginSuccessful)
         {
-            PlayGamesPlatform.Instance.ShowLeaderboardUI("LEADERBOARD_ID");
+            PlayGamesPlatform.Instance.ShowLeaderboardUI("LEADERBOARD_ID_PLACEHOLDER");
         }
         else
         {

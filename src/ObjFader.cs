@@ -85,6 +85,12 @@ public class ObjFader : MonoBehaviour
 			this.txt.color = this.targetColor;
 			break;
 		case ObjFader.FadeType.FadeIn:
+			while (this.txt.color.a < this.defColor.a - 0.1f)
+			{
+				this.txt.color = Color.Lerp(this.targetColor, this.defColor, (Time.unscaledTime - beginTime) * this.fadeSpeed);
+				yield return new WaitForSeconds(0.01f);
+			}
+			this.txt.color = this.defColor;
 			break;
 		case ObjFader.FadeType.PingPong:
 			while (true)

@@ -388,7 +388,7 @@ public class TargetScript : MonoBehaviour
 
             // The score is rounded to two decimals and sent in hundredths: 1234.567 is posted as
             // 123457.
-            SocialFeatures.PostScoreOnLeaderBoard((long)(Mathf.Round(LevelSelectionScript.point * 100f) / 100f * 100f));
+            SocialFeatures.PostScoreOnLeaderBoard((long)Mathf.Round(LevelSelectionScript.point * 100f));
             
             LevelPrefs.LevelElapsedTime[theLevelCode] = elapsedTime;
         }

@@ -13,16 +13,25 @@ public class AdTests
     }
 
     [Theory]
-    [InlineData(2, 7, 1)]
-    [InlineData(2, 6, 0)]
-    [InlineData(22, 6, 1)]
-    [InlineData(42, 5, 1)]
-    public void AnAdShowsAtTheEndOfEveryFewLevels(int scene, int passedBefore, int shown)
+    [InlineData(2, 8)]
+    [InlineData(22, 7)]
+    [InlineData(42, 6)]
+    public void AnAdShowsAtTheEndOfEveryFewLevelsCountedAcrossRestarts(int scene, int rate)
     {
-        Play.Start(scene, () => PlayerPrefs.SetInt("LevelPlayed", passedBefore));
+        Play.Start(scene);
+        for (int i = 0; i < rate - 2; i++)
+        {
+            FinishLevel();
+            Play.Load(scene);
+        }
+        Play.Restart(scene);
         FinishLevel();
-        Assert.Equal(shown, InterstitialAd.shownCount);
-        Assert.Equal(shown == 1 ? 0 : passedBefore + 1, LevelPrefs.levelPlayed);
+        Assert.Equal(0, InterstitialAd.shownCount);
+        Assert.Equal(rate - 1, LevelPrefs.levelPlayed);
+        Play.Load(scene);
+        FinishLevel();
+        Assert.Equal(1, InterstitialAd.shownCount);
+        Assert.Equal(0, LevelPrefs.levelPlayed);
         Assert.True(AdManager.interstitial.IsLoaded());
     }
 

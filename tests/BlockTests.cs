@@ -89,17 +89,23 @@ public class BlockTests
     {
         Play.Start(2);
         GameObject hitter = new GameObject("Hitter", typeof(HittingBlock));
-        hitter.GetComponent<HittingBlock>().Set("hitSpeed", 5f).Set("hitAngle", 30f).Set("nextHitTime", 1f);
+        hitter.transform.eulerAngles = new Vector3(0, 0, 10f);
+        hitter.GetComponent<HittingBlock>().Set("hitSpeed", -5f).Set("hitAngle", 30f).Set("nextHitTime", 1f);
         Rigidbody2D rb = hitter.GetComponent<Rigidbody2D>();
         Play.Run(1f);
         Assert.Equal(0f, rb.angularVelocity);
         Play.Run(0.04f);
-        Assert.Equal(50f / 999f, rb.angularVelocity, 5);
-        hitter.transform.eulerAngles = new Vector3(0, 0, 40f); // turned by the torque, as the physics would
+        Assert.Equal(-50f / 999f, rb.angularVelocity, 5);
+        hitter.transform.eulerAngles = new Vector3(0, 0, 357.9f); // turned clockwise past 0 by the torque, as the physics would
+        Play.Frame();
+        Assert.Equal(-50f / 999f, rb.angularVelocity, 5);
+        hitter.transform.eulerAngles = new Vector3(0, 0, 335f);
         Play.Frame();
         Assert.Equal(0f, rb.angularVelocity);
+        Play.Frame();
+        Assert.InRange(hitter.transform.eulerAngles.z, 335f, 360f);
         Play.Run(0.5f);
-        Assert.Equal(0f, hitter.transform.eulerAngles.z);
+        Assert.Equal(10f, hitter.transform.eulerAngles.z);
     }
 
     [Fact]
@@ -131,11 +137,15 @@ public class BlockTests
     {
         Play.Start(2);
         GameObject ball = new GameObject("Free", typeof(Rigidbody2D), typeof(BallMovement));
-        BallMovement.movementDirection = new Vector3(0.1f, 0.05f);
+        GameObject other = new GameObject("Other Free", typeof(Rigidbody2D), typeof(BallMovement));
+        ball.GetComponent<BallMovement>().movementDirection = new Vector3(0.1f, 0.05f);
+        other.GetComponent<BallMovement>().movementDirection = new Vector3(0f, -0.1f);
         Play.Frame();
         Assert.Equal(new Vector2(0.1f, 0.05f), (Vector2)ball.transform.position);
+        Assert.Equal(new Vector2(0f, -0.1f), (Vector2)other.transform.position);
         ball.SendMessage("OnCollisionEnter2D", HitBy(new GameObject("Wall"), Vector2.left));
         Play.Frame();
         Assert.Equal(new Vector2(0f, 0.1f), (Vector2)ball.transform.position);
+        Assert.Equal(new Vector2(0f, -0.2f), (Vector2)other.transform.position);
     }
 }

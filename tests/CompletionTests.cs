@@ -57,6 +57,19 @@ public class CompletionTests
     }
 
     [Fact]
+    public void AFasterReplayPostsTheNewTotalInHundredths()
+    {
+        Play.Start(1, () => Play.Progress(new byte[] { 3, 3, 3 }, new[] { 20f, 143.3f, 150f }));
+        Assert.True(LevelSelectionScript.levelIcons[0].GetComponent<Button>().Press());
+        Play.Until(() => Play.Scene == 2);
+        Play.Run(1f);
+        Play.BallInTarget();
+        Play.Run(0.1f);
+        Assert.Equal("1226.70", Play.Get<Text>("Canvas/End/Image/TotalPointText").text);
+        Assert.Equal(122670, PlayGamesPlatform.Instance.scores.Single().Value);
+    }
+
+    [Fact]
     public void ARequiredBlockStillUpWarnsBlocksCompletionAndPutsTheFreeBallBack()
     {
         Play.Start(0);

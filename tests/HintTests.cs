@@ -25,11 +25,9 @@ public class HintTests
         Assert.Equal(2, PlayerPrefs.GetInt("HintLeft"));
         Assert.Equal(Today, PlayerPrefs.GetString("LastPlayed"));
 
-        Play.Get<IAP_Buy>("Canvas/Settings/RemoveAds").RemoveAds();
-        PlayerPrefs.SetString("LastPlayed", "01/01/2000");
-        Play.Load(2);
-        Play.Run(1f);
+        Play.Start(0, () => PlayerPrefs.SetInt("Paid", 1));
         Assert.Equal(7, LevelPrefs.hintLeft);
+        Assert.Equal(7, PlayerPrefs.GetInt("HintLeft"));
     }
 
     [Fact]

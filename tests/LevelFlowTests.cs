@@ -62,10 +62,14 @@ public class LevelFlowTests
             Play.BallInTarget();
             Play.Run(0.1f);
         }
+        else Pause();
         Play.Press(button);
         Play.Run(0.5f);
         Assert.Equal(scene, Play.Scene);
         Play.Until(() => Play.Scene != scene || Time.timeSinceLevelLoad < 0.1f);
         Assert.Equal(loaded, Play.Scene);
+        if (loaded != scene) return;
+        Play.Key(KeyCode.Escape);
+        Assert.Equal(0f, Time.timeScale);
     }
 }

@@ -22,6 +22,19 @@ public class LevelSelectionTests
         Assert.True(Icon(5).transform.GetChild(2).gameObject.activeSelf);
         Assert.Equal(6, LevelSelectionScript.starCount);
         Assert.Equal(3 * 237 + 6 * 90 - 62.5f, LevelSelectionScript.point, 3);
+
+        Play.Start(1, () => Play.Progress(new byte[] { 0 }, new[] { 26.4f }));
+        Assert.Equal("26.4s", Icon(1).transform.GetChild(7).GetComponent<Text>().text);
+        Assert.Equal(237 - 26.4f, LevelSelectionScript.point, 3);
+    }
+
+    [Fact]
+    public void WithEveryRegularLevelFinishedTheListScrollsToTheLastLevel()
+    {
+        byte[] stars = Enumerable.Range(0, 192).Select(n => (byte)(n < 115 ? 3 : 2)).ToArray();
+        Play.Start(1, () => Play.Progress(stars, Enumerable.Repeat(10f, 192).ToArray()));
+        Assert.Equal(499, LevelSelectionScript.starCount);
+        Assert.Equal(-Icon(200).transform.localPosition.y - 260f, GameObject.Find("Content").transform.localPosition.y);
     }
 
     [Theory]

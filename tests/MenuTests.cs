@@ -105,9 +105,12 @@ public class MenuTests
         Assert.Equal("InfoOpen", info.playing);
         Play.Press("Canvas/TapArea");
         Assert.Equal("InfoClose", info.playing);
+        Play.Press("Canvas/SettingsButton");
+        Play.Press("Canvas/InfoButton");
+        Assert.Equal("SettingsClose", settings.playing);
         Play.Run(1f);
         Assert.Equal(0, Play.Scene);
-        Assert.Equal(new[] { "goSmall", "goBig", "goSmall", "goBig" }, Play.Get<Animator>("Canvas/Circle").triggers);
+        Assert.Equal(new[] { "goSmall", "goBig", "goSmall", "goBig", "goSmall", "goBig" }, Play.Get<Animator>("Canvas/Circle").triggers);
     }
 
     [Fact]

@@ -36,6 +36,14 @@ static class Play
         Load(scene);
     }
 
+    /// <summary>A new start of the app, as <see cref="Start"/>, that keeps what the game saved.</summary>
+    public static void Restart(int scene)
+    {
+        var prefs = (System.Collections.Generic.IDictionary<string, object>)typeof(PlayerPrefs).GetField("values", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        var saved = prefs.ToList();
+        Start(scene, () => { foreach (var (key, value) in saved) prefs[key] = value; });
+    }
+
     private static System.Collections.Generic.Dictionary<FieldInfo, object> launch;
     /// <summary>LevelPrefs' table of level codes, as the game builds it.</summary>
     public static System.Collections.Generic.Dictionary<int, int> codes;

@@ -43,7 +43,7 @@ public class SocialTests
         Play.Press("Canvas/End/Image/GameCenter/Expand");
         Assert.Equal("GameCenterExpand", Play.Get<Animation>("Canvas/End/Image/GameCenter").playing);
         Play.Press("Canvas/End/Image/GameCenter/Leaderboard");
-        Assert.Equal(new[] { "LEADERBOARD_ID" }, PlayGamesPlatform.Instance.leaderboardsShown);
+        Assert.Equal(new[] { "LEADERBOARD_ID_PLACEHOLDER" }, PlayGamesPlatform.Instance.leaderboardsShown);
     }
 
     [Theory]

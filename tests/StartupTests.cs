@@ -55,7 +55,7 @@ public class StartupTests
     }
 
     [Fact]
-    public void FaderFadesOutToItsTargetColour()
+    public void FaderFadesTextOutToItsTargetColourAndBackIn()
     {
         Play.Start(2);
         Text levelNo = Play.Get<Text>("Canvas/LevelNo");
@@ -63,6 +63,11 @@ public class StartupTests
         Assert.InRange(levelNo.color.a, 0.3f, 0.7f);
         Play.Run(0.7f);
         Assert.Equal(new Color(1, 1, 1, 0), levelNo.color);
+        levelNo.GetComponent<ObjFader>().TextFadeIn();
+        Play.Run(0.5f);
+        Assert.InRange(levelNo.color.a, 0.3f, 0.7f);
+        Play.Run(0.7f);
+        Assert.Equal(Color.white, levelNo.color);
     }
 
     [Fact]
