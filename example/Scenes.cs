@@ -87,13 +87,17 @@ public static class Scenes
         Transform canvas = UI("Canvas", null, typeof(Canvas)).transform;
         Label("Sapan", canvas, "");
         Button("Back", canvas, fade.Back);
-        GameObject info = UI("SecretInfo", canvas, typeof(Image));
-        Label("Text", info.transform, "500");
-        SecretLevelInfo secretInfo = info.AddComponent<SecretLevelInfo>();
 
         GameObject scroll = UI("Scroll", canvas, typeof(ScrollRect));
-        GameObject content = UI("Content", UI("Viewport", scroll.transform).transform);
-        scroll.GetComponent<ScrollRect>().content = (RectTransform)content.transform;
+        GameObject viewport = UI("Viewport", scroll.transform);
+        ((RectTransform)viewport.transform).sizeDelta = new Vector2(0, Screen.height);
+        GameObject content = UI("Content", viewport.transform);
+        ScrollRect scrollRect = scroll.GetComponent<ScrollRect>();
+        scrollRect.content = (RectTransform)content.transform;
+        scrollRect.viewport = (RectTransform)viewport.transform;
+        GameObject info = UI("SecretInfo", content.transform, typeof(Image));
+        Label("Text", info.transform, "500");
+        SecretLevelInfo secretInfo = info.AddComponent<SecretLevelInfo>();
         GameObject icon = LevelIcon("Level", content.transform);
         GameObject secretIcon = LevelIcon("SecretLevel", content.transform);
         secretIcon.SetActive(false);
@@ -106,6 +110,7 @@ public static class Scenes
             .Set("levelIconObject", icon).Set("secretLevelIconObject", secretIcon).Set("buttonSound", new AudioClip());
 
         MenuTabAndColor tabs = scroll.AddComponent<MenuTabAndColor>();
+        scrollRect.onValueChanged.AddListener(tabs.ScrollChange);
         tabs.Set("tab1", Button("Tab1", canvas, tabs.GoToOneBall)).Set("tab2", Button("Tab2", canvas, tabs.GoToTwoBall))
             .Set("tab3", Button("Tab3", canvas, tabs.GoToMultiBall))
             .Set("lrLines", new[] { UI("Line", canvas, typeof(Image)).GetComponent<Image>(), UI("Line", canvas, typeof(Image)).GetComponent<Image>() })
@@ -212,9 +217,10 @@ public static class Scenes
             GameObject oneFinger = UI("TutorialOneFing", canvas);
             GameObject tutor2 = UI("Tutor2", oneFinger.transform);
             tutor2.SetActive(false);
-            Anim(tutor2, "FadeAndHide");
+            Anim(tutor2, "FadeAndHide").playAutomatically = true;
             Animation arrow = Anim(UI("Arrow", tutor2.transform), "Lv1Arrow");
             arrow.clip = arrow.GetClip("Lv1Arrow");
+            arrow.playAutomatically = true;
             oneFinger.AddComponent<OneFingerTutorial>().Set("touchObj", control).Set("tutor1", UI("Tutor1", oneFinger.transform)).Set("tutor2", tutor2);
             enabler.Set("oneFingTutorial", oneFinger).Set("twoFingTutorial", twoFingerSteps);
         }

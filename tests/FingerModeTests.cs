@@ -38,7 +38,7 @@ public class FingerModeTests
     }
 
     [Fact]
-    public void OneFingerTutorialStepsOnALongDrag()
+    public void OneFingerTutorialStepsOnALongDragAndStopsTheArrowAfterTheLift()
     {
         Play.Start(2);
         Play.Frame(Play.Finger(0, TouchPhase.Began, new Vector2(-2.5f, -3.5f)));
@@ -46,6 +46,16 @@ public class FingerModeTests
         Play.Frame(Play.Finger(0, TouchPhase.Moved, new Vector2(1.2f, -3.5f)));
         Assert.False(Play.Find("Canvas/TutorialOneFing/Tutor1").activeSelf);
         Assert.True(Play.Find("Canvas/TutorialOneFing/Tutor2").activeSelf);
+        Animation arrow = Play.Get<Animation>("Canvas/TutorialOneFing/Tutor2/Arrow");
+        Play.Run(0.5f);
+        Play.Frame(Play.Finger(0, TouchPhase.Ended, new Vector2(1.2f, -3.5f)));
+        Animation tutor2 = Play.Get<Animation>("Canvas/TutorialOneFing/Tutor2");
+        Assert.Equal("FadeAndHide", tutor2.playing);
+        Assert.Equal(3f, tutor2["FadeAndHide"].speed);
+        Assert.Equal("Lv1Arrow", arrow.playing);
+        Play.Run(2f);
+        Assert.Null(arrow.playing);
+        Assert.InRange(arrow["Lv1Arrow"].time % 1f, 0.95f, 1f);
     }
 
     [Fact]

@@ -64,23 +64,33 @@ public class LevelSelectionTests
     }
 
     [Fact]
-    public void TotalsShowAndTheTabsFollowTheSectionInView()
+    public void TotalsShowAndTheTabsScrollToTheirSectionAndFollowTheSectionInView()
     {
         Play.Start(1, () => Play.Progress(new byte[] { 3, 2, 1, 0 }, new[] { 12.5f, 20f, 30f, 1000000f }));
         Play.Run(0.5f);
         Assert.Equal("6/600", Play.Get<Text>("Canvas/TotalStar").text);
         Assert.Equal("1188.50", Play.Get<Text>("Canvas/TotalPoint").text);
-        Assert.Equal(new[] { false, true, true }, new[] { "Tab1", "Tab2", "Tab3" }.Select(t => Play.Get<Button>("Canvas/" + t).interactable));
+        Assert.Equal(new[] { false, true, true }, Tabs());
 
+        ScrollRect scroll = Play.Get<ScrollRect>("Canvas/Scroll");
         Play.Press("Canvas/Tab2");
-        Transform content = GameObject.Find("Content").transform;
-        float midPoint = -LevelSelectionScript.twoBallStartPoint - 50f;
-        Assert.Equal((midPoint - content.localPosition.y) * 2.1f, Play.Get<ScrollRect>("Canvas/Scroll").velocity.y, 2);
-
-        GameObject.Find("Scroll").GetComponent<MenuTabAndColor>().ScrollChange(new Vector2(0, 0.3f));
+        Play.Until(() => scroll.velocity == Vector2.zero);
         Play.Run(0.3f);
-        Assert.Equal(new[] { true, false, true }, new[] { "Tab1", "Tab2", "Tab3" }.Select(t => Play.Get<Button>("Canvas/" + t).interactable));
+        Assert.Equal(-LevelSelectionScript.twoBallStartPoint - 50f, scroll.content.localPosition.y);
+        Assert.Equal(new[] { true, false, true }, Tabs());
+
+        Play.Press("Canvas/Tab1");
+        Play.Until(() => scroll.velocity == Vector2.zero);
+        Play.Run(0.3f);
+        Assert.True(scroll.content.localPosition.y <= 0f);
+        Assert.Equal(new[] { false, true, true }, Tabs());
+
+        scroll.content.localPosition = new Vector3(0, -LevelSelectionScript.multiBallStartPoint); // the player's drag, as the engine moves it
+        Play.Run(0.3f);
+        Assert.Equal(new[] { true, true, false }, Tabs());
     }
+
+    static bool[] Tabs() => new[] { "Tab1", "Tab2", "Tab3" }.Select(t => Play.Get<Button>("Canvas/" + t).interactable).ToArray();
 
     [Fact]
     public void SecretLevelInfoShowsAboveTheTappedIconAndHides()
@@ -88,7 +98,7 @@ public class LevelSelectionTests
         StartWithThreeLevelsDone();
         Assert.True(Icon(193).transform.GetChild(3).GetComponent<Button>().Press());
         RectTransform info = (RectTransform)GameObject.Find("SecretInfo").transform;
-        Assert.Equal(((RectTransform)Icon(193).transform).anchoredPosition.y + 460f, info.anchoredPosition.y);
+        Assert.Equal(Icon(193).transform.position.y + 460f, info.position.y);
         Assert.True(info.GetComponent<Image>().enabled);
         Play.Run(1.4f);
         Assert.False(info.GetComponent<Image>().enabled);

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UI (UnityEngine.UI): texts, images, buttons, toggles, the dropdown and the
 // scroll view keep their state; their events fire as in the engine when the host presses them or a
-// script sets a new value.
+// script sets a new value. The scroll view moves its content by inertia each frame.
 using System.Linq;
 using UnityEngine.Events;
 
@@ -89,8 +89,23 @@ namespace UnityEngine.UI
 
     public class ScrollRect : Behaviour
     {
-        public RectTransform content;
+        public class ScrollRectEvent : UnityEvent<Vector2> { }
+        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+        public RectTransform content, viewport;
         public Vector2 velocity;
+        public float decelerationRate = 0.135f;
+        private Vector3 lastPosition;
         public void StopMovement() { velocity = Vector2.zero; }
+
+        /// <summary>Each frame: inertia moves the content, and a move since the last frame, the host's drag too, sends the normalized position.</summary>
+        internal void Scroll(float deltaTime)
+        {
+            velocity *= (float)System.Math.Pow(decelerationRate, deltaTime);
+            if (velocity.magnitude < 1f) velocity = Vector2.zero;
+            content.localPosition += (Vector3)(velocity * deltaTime);
+            if (content.localPosition == lastPosition) return;
+            lastPosition = content.localPosition;
+            onValueChanged.Invoke(new Vector2(0f, Mathf.Clamp01(1f - lastPosition.y / (content.sizeDelta.y - viewport.sizeDelta.y))));
+        }
     }
 }
