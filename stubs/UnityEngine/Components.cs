@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's built-in components (camera, renderers, 2D colliders and bodies,
 // audio, animation). They keep the state that the scripts set and read; nothing is drawn, played or
-// simulated. Physics2D.Raycast answers from the colliders' shapes.
+// simulated. Physics2D.Raycast casts along its direction against the colliders' shapes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -68,6 +68,8 @@ namespace UnityEngine
     {
         public bool isTrigger;
         internal virtual bool Holds(Vector2 p) { return false; }
+        /// <summary>How far along the ray (unit direction) the shape begins: 0 when it holds the origin, infinity when it is missed.</summary>
+        internal virtual float Entry(Vector2 origin, Vector2 direction) { return Holds(origin) ? 0f : float.PositiveInfinity; }
     }
     public class CircleCollider2D : Collider2D
     {
@@ -75,6 +77,14 @@ namespace UnityEngine
         internal override bool Holds(Vector2 p)
         {
             return Vector2.Distance(p, transform.position) <= radius * Math.Abs(transform.lossyScale.x);
+        }
+        internal override float Entry(Vector2 origin, Vector2 direction)
+        {
+            if (Holds(origin)) return 0f;
+            Vector2 toCentre = (Vector2)transform.position - origin;
+            float along = toCentre.x * direction.x + toCentre.y * direction.y, r = radius * Math.Abs(transform.lossyScale.x);
+            float missBy = toCentre.x * toCentre.x + toCentre.y * toCentre.y - along * along;
+            return along <= 0f || missBy > r * r ? float.PositiveInfinity : along - (float)Math.Sqrt(r * r - missBy);
         }
     }
     public class BoxCollider2D : Collider2D
@@ -84,6 +94,25 @@ namespace UnityEngine
         {
             Vector3 local = transform.InverseTransformPoint(p);
             return Math.Abs(local.x) <= size.x / 2f && Math.Abs(local.y) <= size.y / 2f;
+        }
+        /// <summary>Slabs in the box's own frame; a point at distance t maps there to from + step * t.</summary>
+        internal override float Entry(Vector2 origin, Vector2 direction)
+        {
+            if (Holds(origin)) return 0f;
+            Vector2 from = transform.InverseTransformPoint(origin), step = (Vector2)transform.InverseTransformPoint(origin + direction) - from;
+            float near = 0f, far = float.PositiveInfinity;
+            foreach ((float o, float d, float half) in new[] { (from.x, step.x, size.x / 2f), (from.y, step.y, size.y / 2f) })
+            {
+                if (Math.Abs(d) < 1e-7f)
+                {
+                    if (Math.Abs(o) > half) return float.PositiveInfinity;
+                    continue;
+                }
+                float t1 = (-half - o) / d, t2 = (half - o) / d;
+                near = Math.Max(near, Math.Min(t1, t2));
+                far = Math.Min(far, Math.Max(t1, t2));
+            }
+            return near <= far ? near : float.PositiveInfinity;
         }
     }
 
@@ -157,12 +186,25 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~4;
 
-        /// <summary>The first enabled collider of an active object in the mask that holds the ray's origin.</summary>
+        /// <summary>
+        /// The nearest enabled collider of an active object in the mask along the ray, within the distance; one that
+        /// holds the origin is hit there (the first of those). A zero direction finds only those.
+        /// </summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
-            Collider2D hit = EngineHost.ActiveComponents().OfType<Collider2D>()
-                .FirstOrDefault(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && c.Holds(origin));
-            return hit == null ? new RaycastHit2D() : new RaycastHit2D { collider = hit, point = origin };
+            Vector2 unit = direction.normalized;
+            RaycastHit2D hit = new RaycastHit2D();
+            float nearest = float.PositiveInfinity;
+            foreach (Collider2D c in EngineHost.ActiveComponents().OfType<Collider2D>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0))
+            {
+                float t = c.Entry(origin, unit);
+                if (t <= distance && t < nearest)
+                {
+                    nearest = t;
+                    hit = new RaycastHit2D { collider = c, point = origin + unit * t };
+                }
+            }
+            return hit;
         }
     }
 

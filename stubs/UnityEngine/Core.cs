@@ -185,6 +185,7 @@ namespace UnityEngine
         internal string name;
         internal IEnumerator routine;
         internal double resumeAt;
+        internal bool realtime;
         internal int steppedFrame;
         internal bool done;
     }
@@ -195,6 +196,13 @@ namespace UnityEngine
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    /// <summary>A wait in unscaled time, so it ends while timeScale is zero.</summary>
+    public sealed class WaitForSecondsRealtime
+    {
+        internal readonly float seconds;
+        public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
     }
 
     public class Transform : Component, IEnumerable

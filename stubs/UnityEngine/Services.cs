@@ -17,7 +17,7 @@ namespace UnityEngine
         public static float time { get { return (float)scaled; } }
         public static float unscaledTime { get { return (float)unscaled; } }
         private static double scaled, unscaled;
-        internal static double sinceLoad;
+        internal static double sinceLoad, fixedTime;
 
         internal static void Advance(float step)
         {
@@ -31,7 +31,7 @@ namespace UnityEngine
         {
             timeScale = 1f;
             deltaTime = unscaledDeltaTime = 0f;
-            scaled = unscaled = sinceLoad = 0;
+            scaled = unscaled = sinceLoad = fixedTime = 0;
         }
     }
 
