@@ -11,7 +11,7 @@ public class BallMovement : MonoBehaviour {
 		tf = transform;
 	}
 	
-	void Update () {
+	void FixedUpdate () {
 		if (!rb.isKinematic) {
 			rb.MovePosition ((Vector2)tf.position + (Vector2)movementDirection);	//Move the sphere at an uniform rate in the specified direction hence mimicing physics
 		}

@@ -24,6 +24,10 @@ public class LevelFade : MonoBehaviour {
 		SceneManager.sceneLoaded += LevelLoadCompleted;
 	}
 
+	void OnDestroy () {
+		SceneManager.sceneLoaded -= LevelLoadCompleted;
+	}
+
 	void OnGUI () {
 		alpha += fadeDir * levelFadeSpeed * Time.deltaTime;
 		alpha = Mathf.Clamp01 (alpha);
@@ -35,7 +39,7 @@ public class LevelFade : MonoBehaviour {
 
 	public float BeginLevelFade(int direction){
 		fadeDir = direction;
-		return levelFadeSpeed;
+		return 1f / levelFadeSpeed;	//seconds a whole fade takes
 	}
 
 	void LevelLoadCompleted(Scene scene, LoadSceneMode mode){

@@ -53,9 +53,9 @@ public class LevelPrefs : MonoBehaviour {
 		}
 		if(PlayerPrefs.HasKey("LevelElapsedTime")){
 			string temp=PlayerPrefs.GetString("LevelElapsedTime");
-			// Parse uses the current culture. A value saved as "12.5" will not parse back the same
-			// way on a device whose decimal separator is a comma.
-			LevelElapsedTime=temp.Split(',').Select(System.Single.Parse).ToArray();
+			// The times are saved with a point for decimals whatever the device's culture, so the
+			// comma only separates them.
+			LevelElapsedTime=temp.Split(',').Select(x=>System.Single.Parse(x,System.Globalization.CultureInfo.InvariantCulture)).ToArray();
 		}
 		else if(PlayerPrefs.HasKey("LevelStatus")){
 			// This walks LevelElapsedTime.Length but indexes LevelStatus, which must be at least

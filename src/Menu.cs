@@ -155,8 +155,9 @@ public class Menu : MonoBehaviour {
             sidesCol = new Color32(237, 237, 237, 255);
             titleCol = new Color32(56, 56, 56, 255);
 
-            // Restarting the effect while light keeps backEffCount and the offset sign from the
-            // previous run.
+            // The effect starts over from the base colour, as on its first run.
+            backEffCount = 0;
+            backEffOffset = Mathf.Abs(backEffOffset);
             StartCoroutine("BackgorundEffect");
             fillColorCol = new Color32(255, 255, 255, 55);
         }

@@ -49,7 +49,7 @@ public class ObjFader : MonoBehaviour
 				// running while timeScale is zero. With fadeSpeed 0.1, the full change takes 10
 				// seconds.
 				this.rend.material.color = Color.Lerp(this.defColor, this.targetColor, (Time.unscaledTime - beginTime) * this.fadeSpeed);
-				yield return new WaitForSeconds(0.01f);
+				yield return new WaitForSecondsRealtime(0.01f);
 			}
 			// The loop exits at alpha 0.1 or below, so the colour is snapped to the exact target
 			// afterwards.
@@ -65,7 +65,7 @@ public class ObjFader : MonoBehaviour
 				// another 0.8 s.
 				float lerp = Mathf.PingPong(Time.unscaledTime, this.pingPongDuration) / this.pingPongDuration;
 				this.rend.material.color = Color.Lerp(this.defColor, this.targetColor, lerp);
-				yield return new WaitForSeconds(0.01f);
+				yield return new WaitForSecondsRealtime(0.01f);
 			}
 		}
 		yield break;
@@ -80,7 +80,7 @@ public class ObjFader : MonoBehaviour
 			while (this.txt.color.a > 0.1f)
 			{
 				this.txt.color = Color.Lerp(this.defColor, this.targetColor, (Time.unscaledTime - beginTime) * this.fadeSpeed);
-				yield return new WaitForSeconds(0.01f);
+				yield return new WaitForSecondsRealtime(0.01f);
 			}
 			this.txt.color = this.targetColor;
 			break;
@@ -88,7 +88,7 @@ public class ObjFader : MonoBehaviour
 			while (this.txt.color.a < this.defColor.a - 0.1f)
 			{
 				this.txt.color = Color.Lerp(this.targetColor, this.defColor, (Time.unscaledTime - beginTime) * this.fadeSpeed);
-				yield return new WaitForSeconds(0.01f);
+				yield return new WaitForSecondsRealtime(0.01f);
 			}
 			this.txt.color = this.defColor;
 			break;
@@ -97,7 +97,7 @@ public class ObjFader : MonoBehaviour
 			{
 				float lerp = Mathf.PingPong(Time.unscaledTime, this.pingPongDuration) / this.pingPongDuration;
 				this.txt.color = Color.Lerp(this.defColor, this.targetColor, lerp);
-				yield return new WaitForSeconds(0.01f);
+				yield return new WaitForSecondsRealtime(0.01f);
 			}
 		}
 		yield break;
@@ -112,7 +112,7 @@ public class ObjFader : MonoBehaviour
 			while (this.sr.color.a > 0.1f)
 			{
 				this.sr.color = Color.Lerp(this.defColor, this.targetColor, (Time.unscaledTime - beginTime) * this.fadeSpeed);
-				yield return new WaitForSeconds(0.01f);
+				yield return new WaitForSecondsRealtime(0.01f);
 			}
 			this.sr.color = this.targetColor;
 			break;
@@ -138,7 +138,7 @@ public class ObjFader : MonoBehaviour
 			while (this.img.color.a > 0.1f)
 			{
 				this.img.color = Color.Lerp(this.defColor, this.targetColor, (Time.unscaledTime - beginTime) * this.fadeSpeed);
-				yield return new WaitForSeconds(0.01f);
+				yield return new WaitForSecondsRealtime(0.01f);
 			}
 			this.img.color = this.targetColor;
 			break;

@@ -147,7 +147,7 @@ public class OneFingerTouchControl : MonoBehaviour
                 hitPosition = Camera.main.ScreenToWorldPoint(touch[i].position);
                 // The ray starts at the touch point, so a hit means a collider lies under the
                 // finger; only colliders tagged "Touch" count as a valid grab area.
-                touchHit = Physics2D.Raycast(hitPosition, hitPosition);
+                touchHit = Physics2D.Raycast(hitPosition, Vector2.zero);
                 switch(touch[i].phase)
                 {
                     case TouchPhase.Began:
@@ -207,10 +207,11 @@ public class OneFingerTouchControl : MonoBehaviour
                                 StartCoroutine("SapanSound");
                             }
                             // The aim line is cast from the anchor opposite to the pull, up to 50
-                            // units against the Default layer only. With no hit, point is (0,0).
+                            // units against the Default layer only. With no hit, it runs the full 50
+                            // units.
                             targetHit = Physics2D.Raycast(lineBeginPos, lineBeginPos - lineEndPos, 50, defLayer);
                             childLineRenderer.SetPosition(0, lineBeginPos);
-                            childLineRenderer.SetPosition(1, targetHit.point);
+                            childLineRenderer.SetPosition(1, targetHit ? targetHit.point : (Vector2)lineBeginPos + ((Vector2)(lineBeginPos - lineEndPos)).normalized * 50);
                             childLineRenderer.enabled = true;
                             if (!sapanIsGreat)
                             {

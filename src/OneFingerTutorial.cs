@@ -55,7 +55,7 @@ public class OneFingerTutorial : MonoBehaviour
 		if (this.touch.Length == 1 && this.touch[0].fingerId == 0)
 		{
 			Vector2 vector = Camera.main.ScreenToWorldPoint(this.touch[0].position);
-			RaycastHit2D raycastHit2D = Physics2D.Raycast(vector, vector);
+			RaycastHit2D raycastHit2D = Physics2D.Raycast(vector, Vector2.zero);
 			if (raycastHit2D)
 			{
 				if (raycastHit2D.transform.CompareTag("Touch"))
@@ -65,9 +65,10 @@ public class OneFingerTutorial : MonoBehaviour
 					{
 						if (phase != TouchPhase.Moved)
 						{
-							// On lift, FadeAndHide plays at 3x speed, and the arrow stops 0.75 s
-							// later. This needs an Animation on tutor2 and one on its first child.
-							if (phase == TouchPhase.Ended)
+							// On a lift while tutor2 shows, FadeAndHide plays at 3x speed, and the
+							// arrow stops 0.75 s later. This needs an Animation on tutor2 and one on
+							// its first child.
+							if (phase == TouchPhase.Ended && this.currentTutorial == this.tutor2)
 							{
 								base.enabled = false;
 								Animation component = this.tutor2.GetComponent<Animation>();

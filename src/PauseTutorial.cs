@@ -35,7 +35,7 @@ public class PauseTutorial : MonoBehaviour
 			if (this.touch[i].fingerId == 0)
 			{
 				Vector2 vector = Camera.main.ScreenToWorldPoint(this.touch[i].position);
-				RaycastHit2D raycastHit2D = Physics2D.Raycast(vector, vector);
+				RaycastHit2D raycastHit2D = Physics2D.Raycast(vector, Vector2.zero);
 				// Touches that land on Touch-tagged objects are ignored.
 				if (raycastHit2D && !raycastHit2D.transform.CompareTag("Touch"))
 				{

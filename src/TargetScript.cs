@@ -392,13 +392,18 @@ public class TargetScript : MonoBehaviour
             
             LevelPrefs.LevelElapsedTime[theLevelCode] = elapsedTime;
         }
+        else
+        {
+            // More stars in a slower run: only the new star points are added.
+            LevelSelectionScript.point += LevelSelectionScript.starPoint * (LevelPrefs.LevelStatus[theLevelCode] - prevStatus);
+        }
         // 255 marks a locked level; the next level unlocks to 0 stars unless this level sits at
         // that fixed offset from the scene count.
         if (LevelPrefs.LevelStatus[LevelPrefs.LevelCodes[nextLevel]] == 255 && nextLevel != SceneManager.sceneCountInBuildSettings - 11)
             LevelPrefs.LevelStatus[LevelPrefs.LevelCodes[nextLevel]] = 0;
         PlayerPrefs.SetString("LevelStatus", Convert.ToBase64String(LevelPrefs.LevelStatus));
 
-        PlayerPrefs.SetString("LevelElapsedTime", string.Join(",", LevelPrefs.LevelElapsedTime.Select(x => x.ToString()).ToArray()));
+        PlayerPrefs.SetString("LevelElapsedTime", string.Join(",", LevelPrefs.LevelElapsedTime.Select(x => x.ToString(System.Globalization.CultureInfo.InvariantCulture)).ToArray()));
         
         totalPoint.text = LevelSelectionScript.point.ToString("0.00");
     }

@@ -146,7 +146,7 @@ public class TouchControl : MonoBehaviour
             if (touch[i].fingerId == 0)
             {
                 hitPosition = Camera.main.ScreenToWorldPoint(touch[i].position);
-                touchHit = Physics2D.Raycast(hitPosition, hitPosition);
+                touchHit = Physics2D.Raycast(hitPosition, Vector2.zero);
                 switch (touch[i].phase)
                 {
                     case TouchPhase.Began:
@@ -264,7 +264,7 @@ public class TouchControl : MonoBehaviour
         }
         targetHit = Physics2D.Raycast(lineBeginPos, lineBeginPos - lineEndPos, 50, defLayer);
         childLineRenderer.SetPosition(0, lineBeginPos);
-        childLineRenderer.SetPosition(1, targetHit.point);
+        childLineRenderer.SetPosition(1, targetHit ? targetHit.point : (Vector2)lineBeginPos + ((Vector2)(lineBeginPos - lineEndPos)).normalized * 50);
         childLineRenderer.enabled = true;
         if (!sapanIsGreat)
         {

@@ -66,7 +66,7 @@ public class TwoFingerTutorial : MonoBehaviour {
 			return;
 		} 
 		if (!tutorialObj.activeSelf) {
-			if (LevelPrefs.OneFingerEnabled) {
+			if (switchable && LevelPrefs.OneFingerEnabled) {
 				SwitchTutorial ();
 				return;
 			}
@@ -77,7 +77,7 @@ public class TwoFingerTutorial : MonoBehaviour {
 		for (int i = 0; i < touch.Length; i++) {
 			if (touch [i].fingerId == 0) {
 				Vector2 touchPos = Camera.main.ScreenToWorldPoint (touch [i].position);
-				RaycastHit2D hit = Physics2D.Raycast (touchPos, touchPos);
+				RaycastHit2D hit = Physics2D.Raycast (touchPos, Vector2.zero);
 				if (hit && hit.transform.CompareTag("Touch")) {
 					switch (touch [i].phase) {
 					case TouchPhase.Began:
@@ -94,10 +94,10 @@ public class TwoFingerTutorial : MonoBehaviour {
 						justBegin = false;
 						break;
 					case TouchPhase.Ended:
-						Invoke ("Reset", 0.1f);
 						if (!pass && !justBegin) {
 							BeginTutorial ();
 						}
+						Invoke ("Reset", 0.1f);
 						break;
 					}
 				} else if(!justBegin) {

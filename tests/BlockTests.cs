@@ -147,5 +147,9 @@ public class BlockTests
         Play.Frame();
         Assert.Equal(new Vector2(0f, 0.1f), (Vector2)ball.transform.position);
         Assert.Equal(new Vector2(0f, -0.2f), (Vector2)other.transform.position);
+        EngineHost.FrameTime = 0.01f;
+        try { Play.Run(0.04f); }
+        finally { EngineHost.FrameTime = 0.02f; }
+        Assert.Equal(new Vector2(0f, -0.4f), (Vector2)other.transform.position);
     }
 }

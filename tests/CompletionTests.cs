@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
@@ -67,6 +68,39 @@ public class CompletionTests
         Play.Run(0.1f);
         Assert.Equal("1226.70", Play.Get<Text>("Canvas/End/Image/TotalPointText").text);
         Assert.Equal(122670, PlayGamesPlatform.Instance.scores.Single().Value);
+    }
+
+    [Fact]
+    public void MoreStarsInASlowerReplayAddTheirStarPoints()
+    {
+        Play.Start(1, () => Play.Progress(new byte[] { 1 }, new[] { 6f }));
+        float before = LevelSelectionScript.point;
+        Assert.True(LevelSelectionScript.levelIcons[0].GetComponent<Button>().Press());
+        Play.Until(() => Play.Scene == 2);
+        Play.Run(7f);
+        Play.BallInTarget();
+        Play.Run(0.1f);
+        Assert.Equal(2, SavedStatus()[0]);
+        Assert.Equal(before + 90, LevelSelectionScript.point, 3);
+    }
+
+    [Fact]
+    public void ABestTimeSavedWhereTheDecimalMarkIsACommaReadsBackAfterARestart()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            Play.Start(2);
+            Play.Run(1f);
+            Play.BallInTarget();
+            Play.Run(0.1f);
+            float time = LevelPrefs.LevelElapsedTime[0];
+            Play.Restart(0);
+            Assert.Equal(new[] { time, 1000000f }, LevelPrefs.LevelElapsedTime.Take(2));
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]

@@ -42,6 +42,9 @@ public class FingerModeTests
     {
         Play.Start(2);
         Play.Frame(Play.Finger(0, TouchPhase.Began, new Vector2(-2.5f, -3.5f)));
+        Play.Frame(Play.Finger(0, TouchPhase.Ended, new Vector2(-2.5f, -3.5f)));
+        Assert.True(Play.Get<OneFingerTutorial>("Canvas/TutorialOneFing").enabled);
+        Play.Frame(Play.Finger(0, TouchPhase.Began, new Vector2(-2.5f, -3.5f)));
         Assert.True(Play.Find("Canvas/TutorialOneFing/Tutor1").activeSelf);
         Play.Frame(Play.Finger(0, TouchPhase.Moved, new Vector2(1.2f, -3.5f)));
         Assert.False(Play.Find("Canvas/TutorialOneFing/Tutor1").activeSelf);
@@ -65,6 +68,10 @@ public class FingerModeTests
         GameObject steps = Play.Find("Canvas/Tutorial");
         Vector2 grab = new Vector2(0f, -3.5f), tap = new Vector2(1f, 1f);
         Assert.True(steps.transform.GetChild(0).gameObject.activeSelf);
+        GameObject.Find("Background").GetComponent<BoxCollider2D>().enabled = false;
+        Play.Frame(Play.Finger(0, TouchPhase.Began, new Vector2(0f, -1.5f)));
+        Play.Frame(Play.Finger(0, TouchPhase.Moved, new Vector2(0f, -1.5f)));
+        Assert.False(steps.transform.GetChild(1).gameObject.activeSelf);
         Play.Frame(Play.Finger(1, TouchPhase.Began, tap));
         Assert.True(steps.transform.GetChild(2).gameObject.activeSelf);
         Play.Frame(Play.Finger(1, TouchPhase.Ended, tap));
@@ -105,5 +112,7 @@ public class FingerModeTests
         Play.Load(22);
         Assert.True(GameObject.Find("Canvas").GetComponent<TwoFingerTutorial>().enabled);
         Assert.True(Play.Find("Canvas/Tutorial/Step0").activeSelf);
+        Play.Frame();
+        Assert.True(Play.Find("Canvas/Tutorial").activeSelf);
     }
 }

@@ -51,7 +51,8 @@ public class SlingshotTests
     {
         Play.Start(2, () => PlayerPrefs.SetInt("FingerType", fingerType));
         Play.Ball.GetComponent<Rigidbody2D>().isKinematic = false;
-        Vector2 outside = new Vector2(-1f, 2f);
+        GameObject.Find("Background").GetComponent<BoxCollider2D>().enabled = false;
+        Vector2 outside = new Vector2(0f, -1.5f);
         Play.Frame(Play.Finger(0, TouchPhase.Began, outside));
         Assert.Equal(new Color(255, 0, 0, 255), GameObject.Find("Dotted Line").GetComponent<SpriteRenderer>().color);
         Play.Frame(Play.Finger(0, TouchPhase.Moved, outside, new Vector2(20f, 0f)));

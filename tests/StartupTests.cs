@@ -68,6 +68,10 @@ public class StartupTests
         Assert.InRange(levelNo.color.a, 0.3f, 0.7f);
         Play.Run(0.7f);
         Assert.Equal(Color.white, levelNo.color);
+        Time.timeScale = 0f;
+        levelNo.GetComponent<ObjFader>().TextFadeOut();
+        Play.Run(1.2f);
+        Assert.Equal(new Color(1, 1, 1, 0), levelNo.color);
     }
 
     [Fact]
