@@ -68,8 +68,8 @@ namespace UnityEngine
     {
         public bool isTrigger;
         internal virtual bool Holds(Vector2 p) { return false; }
-        /// <summary>How far along the ray (unit direction) the shape begins: 0 when it holds the origin, infinity when it is missed.</summary>
-        internal virtual float Entry(Vector2 origin, Vector2 direction) { return Holds(origin) ? 0f : float.PositiveInfinity; }
+        /// <summary>How far along the ray (unit direction) from an origin outside it the shape begins; infinity when it is missed.</summary>
+        internal virtual float Entry(Vector2 origin, Vector2 direction) { return float.PositiveInfinity; }
     }
     public class CircleCollider2D : Collider2D
     {
@@ -80,7 +80,6 @@ namespace UnityEngine
         }
         internal override float Entry(Vector2 origin, Vector2 direction)
         {
-            if (Holds(origin)) return 0f;
             Vector2 toCentre = (Vector2)transform.position - origin;
             float along = toCentre.x * direction.x + toCentre.y * direction.y, r = radius * Math.Abs(transform.lossyScale.x);
             float missBy = toCentre.x * toCentre.x + toCentre.y * toCentre.y - along * along;
@@ -98,7 +97,6 @@ namespace UnityEngine
         /// <summary>Slabs in the box's own frame; a point at distance t maps there to from + step * t.</summary>
         internal override float Entry(Vector2 origin, Vector2 direction)
         {
-            if (Holds(origin)) return 0f;
             Vector2 from = transform.InverseTransformPoint(origin), step = (Vector2)transform.InverseTransformPoint(origin + direction) - from;
             float near = 0f, far = float.PositiveInfinity;
             foreach ((float o, float d, float half) in new[] { (from.x, step.x, size.x / 2f), (from.y, step.y, size.y / 2f) })
@@ -197,7 +195,7 @@ namespace UnityEngine
             float nearest = float.PositiveInfinity;
             foreach (Collider2D c in EngineHost.ActiveComponents().OfType<Collider2D>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0))
             {
-                float t = c.Entry(origin, unit);
+                float t = c.Holds(origin) ? 0f : c.Entry(origin, unit);
                 if (t <= distance && t < nearest)
                 {
                     nearest = t;
