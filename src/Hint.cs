@@ -10,7 +10,7 @@ public class Hint : MonoBehaviour {
 	private Text hintLeftText;
 
 	public static bool hintButtonIsShown;
-	public static bool hintButtonIsHiddden;
+	public static bool hintButtonIsHidden;
 
 	private static bool showAutoHint;
 
@@ -102,7 +102,7 @@ public class Hint : MonoBehaviour {
 
 		Invoke ("SetHintLeftText", 0.02f);
 		hintButtonIsShown = true;
-		hintButtonIsHiddden = false;
+		hintButtonIsHidden = false;
 
 	}
 
@@ -126,7 +126,7 @@ public class Hint : MonoBehaviour {
 
 		Invoke ("SetHintLeftText", 0.02f);
 		hintButtonIsShown = true;
-		hintButtonIsHiddden = false;
+		hintButtonIsHidden = false;
 
 
 
@@ -138,13 +138,13 @@ public class Hint : MonoBehaviour {
 
 	void HideHalf(){
 
-		if (hintButtonIsHiddden)
+		if (hintButtonIsHidden)
 			return;
 
 		anim.Stop ();
 		anim.PlayQueued ("HintButtonHide");
 
-		hintButtonIsHiddden = true;
+		hintButtonIsHidden = true;
 	}
 
 
@@ -159,7 +159,7 @@ public class Hint : MonoBehaviour {
 		anim.Stop ();
 		anim.Play("HintSureMenu");
 
-		hintButtonIsHiddden = false;
+		hintButtonIsHidden = false;
 
 
 	}
@@ -237,7 +237,7 @@ public class Hint : MonoBehaviour {
 		anim.Stop ();
 		anim.Play ("HintSureMenuClose");
 
-		hintButtonIsHiddden = true;
+		hintButtonIsHidden = true;
 	}
 
 

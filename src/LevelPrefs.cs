@@ -469,12 +469,12 @@ public class LevelPrefs : MonoBehaviour {
 	void OnApplicationPause(bool pauseStatus){
 		if(!pauseStatus){
 			// On resume, activation runs after a 0.5 s delay. Invoke looks the method up by its
-			// exact name, including the dotted ı.
-			Invoke("FBInıtAndActivate",0.5f);
+			// exact name.
+			Invoke("FBInitAndActivate",0.5f);
 		}
 
 	}
-	void FBInıtAndActivate(){
+	void FBInitAndActivate(){
 		if (FB.IsInitialized) {
 			FB.ActivateApp ();
 		} else {

@@ -63,7 +63,7 @@ public class LevelSelectionScript : MonoBehaviour {
 	private GameObject secretLevelIconObject;
 	[SerializeField]
 	private AudioClip buttonSound;
-	private GameObject insantiateObj;
+	private GameObject instantiateObj;
 	private int[] levelStatuses;
 	private int threeStarCount;
 	/// <summary>
@@ -112,7 +112,7 @@ public class LevelSelectionScript : MonoBehaviour {
 		// The template icon itself becomes level 1 and a copy is kept as the template for the
 		// rest, so the scene object is not cloned after its stars are set.
 		if (skipLevelIconObject) {
-			insantiateObj = (GameObject)Instantiate (levelIconObject);
+			instantiateObj = (GameObject)Instantiate (levelIconObject);
 			// Shifts the build index so later buttons still map to the right scene while the first
 			// button keeps the old index.
 			firstBuildIndex++;
@@ -175,7 +175,7 @@ public class LevelSelectionScript : MonoBehaviour {
 				LevelPrefs.bannView.Hide ();
 			}
 		} else {
-			insantiateObj = levelIconObject;
+			instantiateObj = levelIconObject;
 		}
 
 		int i = 0;
@@ -193,7 +193,7 @@ public class LevelSelectionScript : MonoBehaviour {
 
 		// Recolors the template after the first section, so only icons cloned later get the darker
 		// look.
-		Transform levelIconObjTrm2 = insantiateObj.transform;
+		Transform levelIconObjTrm2 = instantiateObj.transform;
 		levelIconObjTrm2.GetComponent<Image>().color = new Color32(130,130,130,255);
 		levelIconObjTrm2.GetChild (0).GetComponent<Text>().color = new Color32(220,220,220,225);
 		levelIconObjTrm2.GetChild (1).GetChild (0).GetComponent<Image>().color = new Color32(220,220,220,225);
@@ -247,8 +247,8 @@ public class LevelSelectionScript : MonoBehaviour {
 		secretSeperate.anchoredPosition = new Vector2 (0, theMostUpPoint);
 		theMostUpPoint += 50f;
 
-		insantiateObj = (GameObject)Instantiate (secretLevelIconObject);
-		insantiateObj.SetActive (true);
+		instantiateObj = (GameObject)Instantiate (secretLevelIconObject);
+		instantiateObj.SetActive (true);
 
 		bool allLocked = false;
 		// Secret levels open only at 500 stars or more; below that they are stored as locked.
@@ -300,7 +300,7 @@ public class LevelSelectionScript : MonoBehaviour {
 		}
 
 
-		GameObject newIcon = Instantiate (insantiateObj, this.transform) as GameObject;
+		GameObject newIcon = Instantiate (instantiateObj, this.transform) as GameObject;
 		newIcon.GetComponent<RectTransform>().anchoredPosition = new Vector3 (theMostLeftPoint + horizontalSpaceBetweenIcons*(i%iconNumberInARow), theMostUpPoint, 0f);
 
 		levelIcons [levelIconsCount++] = newIcon;

@@ -142,7 +142,7 @@ public class Menu : MonoBehaviour {
         if (LevelPrefs.darkMode) {
 
             // Dark mode freezes the animated background so the fixed dark colour stays.
-            StopCoroutine("BackgorundEffect");
+            StopCoroutine("BackgroundEffect");
 
             backgroundCol = new Color32(40, 40, 46, 255);
             sidesCol = new Color32(40, 42, 46, 255);
@@ -158,7 +158,7 @@ public class Menu : MonoBehaviour {
             // The effect starts over from the base colour, as on its first run.
             backEffCount = 0;
             backEffOffset = Mathf.Abs(backEffOffset);
-            StartCoroutine("BackgorundEffect");
+            StartCoroutine("BackgroundEffect");
             fillColorCol = new Color32(255, 255, 255, 55);
         }
 
@@ -287,7 +287,7 @@ public class Menu : MonoBehaviour {
         Invoke("SwitchColor", 0.09f);
     }
 
-    IEnumerator BackgorundEffect() {
+    IEnumerator BackgroundEffect() {
 
         while(true) {
 

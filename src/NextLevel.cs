@@ -97,10 +97,10 @@ public class NextLevel : MonoBehaviour {
 
             hintAnimation.Play("HintButtonOccur");
 
-            if (!(Hint.hintButtonIsHiddden))
+            if (!(Hint.hintButtonIsHidden))
             {
                 hintAnimation.PlayQueued("HintButtonHide");
-                Hint.hintButtonIsHiddden = true;
+                Hint.hintButtonIsHidden = true;
             }
         }
 

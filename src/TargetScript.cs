@@ -382,8 +382,8 @@ public class TargetScript : MonoBehaviour
                 // On a faster replay the old star points minus the old time are removed and the
                 // new ones added. Example: starPoint 100, 1 star in 20 s, then 2 stars in 12 s
                 // gives -(100 - 20) + 200 - 12 = +108.
-                float multipied = LevelSelectionScript.starPoint * prevStatus - LevelPrefs.LevelElapsedTime[theLevelCode];
-                LevelSelectionScript.point += -multipied + LevelSelectionScript.starPoint * LevelPrefs.LevelStatus[theLevelCode] - elapsedTime;
+                float oldPoints = LevelSelectionScript.starPoint * prevStatus - LevelPrefs.LevelElapsedTime[theLevelCode];
+                LevelSelectionScript.point += -oldPoints + LevelSelectionScript.starPoint * LevelPrefs.LevelStatus[theLevelCode] - elapsedTime;
             }
 
             // The score is rounded to two decimals and sent in hundredths: 1234.567 is posted as
@@ -428,27 +428,27 @@ public class TargetScript : MonoBehaviour
     {
         starLeft.enabled = true;
         starLeftAnim.Play(PlayMode.StopAll);
-        AudioSource SoundClip = starLeft.transform.GetComponent<AudioSource>();
+        AudioSource starSound = starLeft.transform.GetComponent<AudioSource>();
         // The star sources' own volume is scaled, so a muted game (volume 0) stays silent.
-        SoundClip.volume *= volume;
-        SoundClip.PlayDelayed(0.65f);
+        starSound.volume *= volume;
+        starSound.PlayDelayed(0.65f);
     }
     private void StarRightPlay()
     {
         starRight.enabled = true;
         starRightAnim.Play(PlayMode.StopAll);
-        AudioSource SoundClip = starRight.transform.GetComponent<AudioSource>();
-        SoundClip.volume *= volume;
-        SoundClip.PlayDelayed(0.65f);
+        AudioSource starSound = starRight.transform.GetComponent<AudioSource>();
+        starSound.volume *= volume;
+        starSound.PlayDelayed(0.65f);
 
     }
     private void StarMidPlay()
     {
         starMid.enabled = true;
         starMidAnim.Play(PlayMode.StopAll);
-        AudioSource SoundClip = starMid.transform.GetComponent<AudioSource>();
-        SoundClip.volume *= volume;
-        SoundClip.PlayDelayed(0.65f);
+        AudioSource starSound = starMid.transform.GetComponent<AudioSource>();
+        starSound.volume *= volume;
+        starSound.PlayDelayed(0.65f);
 
     }
 }
