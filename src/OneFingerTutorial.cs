@@ -54,11 +54,11 @@ public class OneFingerTutorial : MonoBehaviour
 		// Only a single touch with fingerId 0 counts.
 		if (this.touch.Length == 1 && this.touch[0].fingerId == 0)
 		{
-			Vector2 vector = Camera.main.ScreenToWorldPoint(this.touch[0].position);
-			RaycastHit2D raycastHit2D = Physics2D.Raycast(vector, Vector2.zero);
-			if (raycastHit2D)
+			Vector2 touchPos = Camera.main.ScreenToWorldPoint(this.touch[0].position);
+			RaycastHit2D hit = Physics2D.Raycast(touchPos, Vector2.zero);
+			if (hit)
 			{
-				if (raycastHit2D.transform.CompareTag("Touch"))
+				if (hit.transform.CompareTag("Touch"))
 				{
 					TouchPhase phase = this.touch[0].phase;
 					if (phase != TouchPhase.Began)
@@ -71,8 +71,7 @@ public class OneFingerTutorial : MonoBehaviour
 							if (phase == TouchPhase.Ended && this.currentTutorial == this.tutor2)
 							{
 								base.enabled = false;
-								Animation component = this.tutor2.GetComponent<Animation>();
-								component["FadeAndHide"].speed = 3f;
+								this.tutor2.GetComponent<Animation>()["FadeAndHide"].speed = 3f;
 								base.Invoke("Finish", 0.75f);
 							}
 						}

@@ -34,10 +34,10 @@ public class PauseTutorial : MonoBehaviour
 		{
 			if (this.touch[i].fingerId == 0)
 			{
-				Vector2 vector = Camera.main.ScreenToWorldPoint(this.touch[i].position);
-				RaycastHit2D raycastHit2D = Physics2D.Raycast(vector, Vector2.zero);
+				Vector2 touchPos = Camera.main.ScreenToWorldPoint(this.touch[i].position);
+				RaycastHit2D hit = Physics2D.Raycast(touchPos, Vector2.zero);
 				// Touches that land on Touch-tagged objects are ignored.
-				if (raycastHit2D && !raycastHit2D.transform.CompareTag("Touch"))
+				if (hit && !hit.transform.CompareTag("Touch"))
 				{
 					TouchPhase phase = this.touch[i].phase;
 					if (phase == TouchPhase.Moved)
@@ -46,8 +46,8 @@ public class PauseTutorial : MonoBehaviour
 						// A downward swipe means more vertical than horizontal motion and y
 						// falling by more than 1 pixel. For example, a delta of (0.5, -3) gives a
 						// ratio of 6.
-						float num = Mathf.Abs(deltaPosition.y / deltaPosition.x);
-						if (num > 1f && deltaPosition.y < -1f)
+						float ratio = Mathf.Abs(deltaPosition.y / deltaPosition.x);
+						if (ratio > 1f && deltaPosition.y < -1f)
 						{
 							this.tutor.SetActive(false);
 							base.enabled = false;

@@ -8,12 +8,12 @@ public static class Vector2Extension
 	/// </summary>
 	public static Vector2 Rotate(this Vector2 v, float degrees)
 	{
-		float num = Mathf.Sin(degrees * 0.017453292f);
-		float num2 = Mathf.Cos(degrees * 0.017453292f);
+		float sin = Mathf.Sin(degrees * Mathf.Deg2Rad);
+		float cos = Mathf.Cos(degrees * Mathf.Deg2Rad);
 		float x = v.x;
 		float y = v.y;
-		v.x = num2 * x - num * y;
-		v.y = num * x + num2 * y;
+		v.x = cos * x - sin * y;
+		v.y = sin * x + cos * y;
 		return v;
 	}
 }

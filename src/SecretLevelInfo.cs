@@ -5,11 +5,9 @@ public class SecretLevelInfo : MonoBehaviour
 {
 	public void ShowInfo(GameObject g)
 	{
-		RectTransform component = base.GetComponent<RectTransform>();
-		Vector3 vector = g.GetComponent<RectTransform>().anchoredPosition;
-		Vector3 vector2 = component.anchoredPosition;
+		RectTransform rectTransform = base.GetComponent<RectTransform>();
 		// Keeps its own x and sits 460 units above g's anchored y.
-		component.anchoredPosition = new Vector3(vector2.x, vector.y + 460f, 6f);
+		rectTransform.anchoredPosition = new Vector3(rectTransform.anchoredPosition.x, g.GetComponent<RectTransform>().anchoredPosition.y + 460f, 6f);
 		this.img.enabled = true;
 		this.txt.enabled = true;
 		// Repeated taps restart the 1.3 s hide timer.
