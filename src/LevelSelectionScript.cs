@@ -112,7 +112,7 @@ public class LevelSelectionScript : MonoBehaviour {
 		// The template icon itself becomes level 1 and a copy is kept as the template for the
 		// rest, so the scene object is not cloned after its stars are set.
 		if (skipLevelIconObject) {
-			instantiateObj = (GameObject)Instantiate (levelIconObject);
+			instantiateObj = Instantiate (levelIconObject);
 			// Shifts the build index so later buttons still map to the right scene while the first
 			// button keeps the old index.
 			firstBuildIndex++;
@@ -247,7 +247,7 @@ public class LevelSelectionScript : MonoBehaviour {
 		secretSeperate.anchoredPosition = new Vector2 (0, theMostUpPoint);
 		theMostUpPoint += 50f;
 
-		instantiateObj = (GameObject)Instantiate (secretLevelIconObject);
+		instantiateObj = Instantiate (secretLevelIconObject);
 		instantiateObj.SetActive (true);
 
 		bool allLocked = false;
@@ -300,7 +300,7 @@ public class LevelSelectionScript : MonoBehaviour {
 		}
 
 
-		GameObject newIcon = Instantiate (instantiateObj, this.transform) as GameObject;
+		GameObject newIcon = Instantiate (instantiateObj, this.transform);
 		newIcon.GetComponent<RectTransform>().anchoredPosition = new Vector3 (theMostLeftPoint + horizontalSpaceBetweenIcons*(i%iconNumberInARow), theMostUpPoint, 0f);
 
 		levelIcons [levelIconsCount++] = newIcon;

@@ -84,7 +84,7 @@ public class Menu : MonoBehaviour {
 
         // Scales the base value by screen height over width, relative to 1.7786666 (about 16:9);
         // on 16:9 it stays 5.38.
-        aspectRatioValue *= (float)Screen.height / (float)Screen.width;
+        aspectRatioValue *= (float)Screen.height / Screen.width;
         aspectRatioValue /= 1.7786666f;
 
         if (LevelPrefs.bannView != null)
@@ -96,7 +96,7 @@ public class Menu : MonoBehaviour {
 
             // The Dark key exists only after the colour button is pressed; without it the default
             // light look stays and the prompt is shown.
-            LevelPrefs.darkMode = PlayerPrefs.GetInt("Dark") == 1 ? true : false;
+            LevelPrefs.darkMode = PlayerPrefs.GetInt("Dark") == 1;
             SwitchColor();
         }
         else

@@ -68,7 +68,6 @@ public class ObjFader : MonoBehaviour
 				yield return new WaitForSecondsRealtime(0.01f);
 			}
 		}
-		yield break;
 	}
 
 	private IEnumerator TextFade()
@@ -100,7 +99,6 @@ public class ObjFader : MonoBehaviour
 				yield return new WaitForSecondsRealtime(0.01f);
 			}
 		}
-		yield break;
 	}
 
 	private IEnumerator SpriteFade()
@@ -126,7 +124,6 @@ public class ObjFader : MonoBehaviour
 			break;
 		}
 		yield return null;
-		yield break;
 	}
 
 	private IEnumerator ImageFade()
@@ -148,7 +145,6 @@ public class ObjFader : MonoBehaviour
 			break;
 		}
 		yield return null;
-		yield break;
 	}
 
 	public void TextFadeOut()

@@ -91,7 +91,6 @@ public class OldBlock : MonoBehaviour
 			base.gameObject.SetActive(false);
 		}
 		this.destroying = false;
-		yield break;
 	}
 
 	private IEnumerator OkIMissYouComeBackHere()
@@ -118,7 +117,6 @@ public class OldBlock : MonoBehaviour
 		this.sr.color = this.defaultColor;
 		this.tf.localScale = this.defaultScale;
 		this.coll2D.enabled = true;
-		yield break;
 	}
 
 	private IEnumerator CmonImHerePleaseDontForgetMe()
@@ -157,7 +155,6 @@ public class OldBlock : MonoBehaviour
 		this.tf.localScale = this.defaultScale;
 		this.coll2D.enabled = true;
 		base.Invoke("MakeSapanGreatAgainRef", 0.3f);
-		yield break;
 	}
 
 	private void MakeSapanGreatAgainRef()

@@ -109,12 +109,11 @@ public class OneFingerTutorial : MonoBehaviour
 	{
 		// Waits until the fractional part of the clip time, in seconds, reaches 0.95. For example,
 		// 2.96 passes and 3.40 keeps waiting.
-		while (this.anim["Lv1Arrow"].time - (float)((int)this.anim["Lv1Arrow"].time) < 0.95)
+		while (this.anim["Lv1Arrow"].time - (int)this.anim["Lv1Arrow"].time < 0.95)
 		{
 			yield return new WaitForSeconds(0.02f);
 		}
 		this.anim.Stop();
-		yield break;
 	}
 
 	private Touch[] touch;

@@ -23,6 +23,5 @@ public class OpenLink : MonoBehaviour
 		float fadeTime = lvFade.BeginLevelFade(1);
 		yield return new WaitForSeconds(fadeTime);
 		SceneManager.LoadScene(0);
-		yield break;
 	}
 }
