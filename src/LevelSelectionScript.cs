@@ -193,13 +193,13 @@ public class LevelSelectionScript : MonoBehaviour {
 
 		// Recolors the template after the first section, so only icons cloned later get the darker
 		// look.
-		Transform levelIconObjTrm2 = instantiateObj.transform;
-		levelIconObjTrm2.GetComponent<Image>().color = new Color32(130,130,130,255);
-		levelIconObjTrm2.GetChild (0).GetComponent<Text>().color = new Color32(220,220,220,225);
-		levelIconObjTrm2.GetChild (1).GetChild (0).GetComponent<Image>().color = new Color32(220,220,220,225);
-		levelIconObjTrm2.GetChild (1).GetChild (1).GetComponent<Image>().color = new Color32(220,220,220,225);
-		levelIconObjTrm2.GetChild (1).GetChild (2).GetComponent<Image>().color = new Color32(220,220,220,225);
-		levelIconObjTrm2.GetChild (7).GetComponent<Text> ().color = new Color32 (220, 220, 220, 225);
+		Transform instantiateObjTrm = instantiateObj.transform;
+		instantiateObjTrm.GetComponent<Image>().color = new Color32(130,130,130,255);
+		instantiateObjTrm.GetChild (0).GetComponent<Text>().color = new Color32(220,220,220,225);
+		instantiateObjTrm.GetChild (1).GetChild (0).GetComponent<Image>().color = new Color32(220,220,220,225);
+		instantiateObjTrm.GetChild (1).GetChild (1).GetComponent<Image>().color = new Color32(220,220,220,225);
+		instantiateObjTrm.GetChild (1).GetChild (2).GetComponent<Image>().color = new Color32(220,220,220,225);
+		instantiateObjTrm.GetChild (7).GetComponent<Text> ().color = new Color32 (220, 220, 220, 225);
 
 		// Each divider takes one row height less 50, and the cursor is raised 50 after it so the
 		// next row starts just below the divider.
@@ -221,7 +221,7 @@ public class LevelSelectionScript : MonoBehaviour {
 			savedLockPoint = lockPoint;
 		}
 
-		levelIconObjTrm2.GetComponent<Image>().color = new Color32(90,90,90,255);
+		instantiateObjTrm.GetComponent<Image>().color = new Color32(90,90,90,255);
 
 		theMostUpPoint -= (verticalSpaceBetweenIcons - 50f);
 		parentRect.sizeDelta = new Vector2 (0, parentRect.sizeDelta.y + verticalSpaceBetweenIcons - 50f);
@@ -344,12 +344,9 @@ public class LevelSelectionScript : MonoBehaviour {
 			lastOneWasUnlocked = true;
 			break;
 		case 3:
-			Transform thirdChildObj = newIconTransform.GetChild (1).GetChild (0);
-			thirdChildObj.gameObject.SetActive (true);
-			Transform forthChildObj = newIconTransform.GetChild (1).GetChild (1);
-			forthChildObj.gameObject.SetActive (true);
-			Transform fifthChildObj = newIconTransform.GetChild (1).GetChild (2);
-			fifthChildObj.gameObject.SetActive (true);
+			newIconTransform.GetChild (1).GetChild (0).gameObject.SetActive (true);
+			newIconTransform.GetChild (1).GetChild (1).gameObject.SetActive (true);
+			newIconTransform.GetChild (1).GetChild (2).gameObject.SetActive (true);
 			starCount += 3;
 			timeTxt.text = LevelPrefs.LevelElapsedTime [LevelCode].ToString ("0.0") + "s";
 			timeTxt.enabled = true;
